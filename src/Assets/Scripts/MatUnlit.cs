@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MatUnlit : MonoBehaviour {
+
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MyBulletShooter : MonoBehaviour {
+
+
+	void Start () {
+	
+	}
+	
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MyBloodStainLimit : MonoBehaviour 
+{
+	public int freeStains = 10;
+	
+}
