@@ -6,6 +6,7 @@ public class MyLoadingParticles : MonoBehaviour {
 	private ParticleSystem sys;
 	// Use this for initialization
 	void Start () {
+		sys = GetComponent<ParticleSystem>();
 		StartCoroutine ("Play");
 	}
 

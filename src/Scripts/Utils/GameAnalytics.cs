@@ -53,6 +53,7 @@ namespace CyneVik.Utils
         // Update is called once per frame
         void Update()
         {
+            FpsUpdate();
         }
 
         private static void W(string message)

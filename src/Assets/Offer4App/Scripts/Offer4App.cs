@@ -1,6 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
-using Assets.Offer4App;
 
 namespace CyneVik.Ads
 {

@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+namespace CyneVik
+{
+    /// <summary>
+    /// Синглтон: объект со сцены, иначе префаб из Resources, названный атрибутом [Prefab], иначе новый объект
+    /// </summary>
+    public class SingletonPrefab<T> : MonoBehaviour where T : MonoBehaviour
+    {
+        protected static T _instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = FindObjectOfType<T>();
+                }
+                if (_instance == null)
+                {
+                    var attribute = (Utils.PrefabAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(Utils.PrefabAttribute));
+                    GameObject prefab = attribute != null ? Resources.Load<GameObject>(attribute.Name) : null;
+                    GameObject go = prefab != null ? Instantiate(prefab) : new GameObject(typeof(T).Name);
+                    _instance = go.GetComponent<T>() ?? go.AddComponent<T>();
+                    DontDestroyOnLoad(go);
+                }
+                return _instance;
+            }
+        }
+    }
+}
