@@ -18,6 +18,8 @@ namespace UnityEngine.Advertisements
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
 
+        internal static void Reset() { isInitialized = false; nextResult = ShowResult.Finished; }
+
         public static void Initialize(string gameId)
         {
             Debug.Log("Advertisement.Initialize " + gameId);

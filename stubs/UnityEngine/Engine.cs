@@ -33,6 +33,7 @@ namespace UnityEngine
             Application.Reset();
             SceneManager.sceneLoaded = null;
             Social.achievements.Clear();
+            Advertisements.Advertisement.Reset();
         }
 
         // Start for new behaviours, Update, coroutines, then the destroys and the scene load asked for.

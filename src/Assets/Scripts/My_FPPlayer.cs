@@ -11,7 +11,7 @@ public class My_FPPlayer : MonoBehaviour {
 	}
 
 	void Update () {
-		if (!healButton.active && health.CurrentHealth < health.MaxHealth)
+		if (health.CurrentHealth < health.MaxHealth && !healButton.active)
 		{
 			healButton.Activate ();
 		}
