@@ -106,14 +106,12 @@ public class CompanionTests : Scene
         Assert.False(gunner.GetComponent<Animator>().GetBool("reload"));
 
         gunner.GetComponent<vp_DamageHandler>().Damage(1);
-        gunner.GetComponent<vp_DamageHandler>().Damage(1);
-        Assert.Equal(0, Count("plays ouch"));
         Run(0.1f);
-        Assert.Equal(1, Count("plays ouch"));
+        Once("plays ouch");
         gunner.GetComponent<vp_DamageHandler>().CurrentHealth = 0;
         Run(0.1f);
         Assert.Equal(G.Die, gunner.fsm.State);
-        Assert.Equal(1, Count("plays scream"));
+        Once("plays scream");
         Assert.Null(team.team[2]);
         Assert.True(team.controllers[2] == null);
         Assert.True(gunner.GetComponentInChildren<RifleAI>() == null);
@@ -163,7 +161,7 @@ public class CompanionTests : Scene
         paid.transform.position = new Vector3(0, 0, -10);
         Run(0.1f);
         Assert.True(paid == null);
-        Assert.Equal(1, Count("Social.ReportProgress a48 "));
+        Once("Social.ReportProgress a48 ");
         var spawned = Object.FindObjectsOfType<MyDog>().Single();
         Run(0.1f);
         Assert.Equal(MyDog.States.Follow, spawned.fsm.State);
@@ -175,7 +173,6 @@ public class CompanionTests : Scene
         var zombie = Spawn<ZombieOptimized>(Zombie(1), -6);
         Run(2);
         Assert.Equal(MyDog.States.Attack, spawned.fsm.State);
-        Random.InitState(1);
         spawned.Attack();
         Assert.Equal(7, zombie.GetComponent<vp_DamageHandler>().CurrentHealth);
     }

@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty world, builds what its scene would hold from the game's components
-// and runs frames, as the engine would. An exception logged by a script fails the test.
+// Each test starts from an empty world, builds its scene from the game's components and runs frames.
+// An exception logged by a script fails the test.
 public abstract class Scene : IDisposable
 {
     protected const int PlayerLayer = 8, ZombieLayer = 9;
@@ -38,6 +38,7 @@ public abstract class Scene : IDisposable
     }
 
     protected int Count(string text) { return log.Count(l => l.Contains(text)); }
+    protected void Once(string text) { Assert.Equal(1, Count(text)); }
 
     protected static GameObject Obj(string name, GameObject parent = null, string tag = "Untagged")
     {

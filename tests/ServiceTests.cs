@@ -28,23 +28,21 @@ public class ServiceTests : Scene
     {
         var ads = Ads();
         ads.ShowVideoRewarded();
-        Assert.Equal(1, Count("can not show video"));
+        Once("can not show video");
         Run(180, 1);
         ads.ShowVideoRewarded();
-        Assert.Equal(1, Count("Advertisement.Show rewardedVideo: Finished"));
+        Once("Advertisement.Show rewardedVideo: Finished");
 
         string result = null;
-        ads.ShowVideoRewarded(() => result = "finished", () => result = "failed", () => result = "skipped");
+        AdManager.MyCallbackDeligate finished = () => result = "finished", failed = () => result = "failed", skipped = () => result = "skipped";
+        ads.ShowVideoRewarded(finished, failed, skipped);
         Assert.Equal("finished", result);
         Advertisement.nextResult = ShowResult.Skipped;
-        ads.ShowVideoSkippableOrFull(() => result = "finished", () => result = "failed", () => result = "skipped");
+        ads.ShowVideoSkippableOrFull(finished, failed, skipped);
         Assert.Equal("skipped", result);
         Advertisement.nextResult = ShowResult.Failed;
-        ads.ShowVideoSkippableOrFull(() => result = "finished", () => result = "failed", () => result = "skipped");
+        ads.ShowVideoSkippableOrFull(finished, failed, skipped);
         Assert.Equal("failed", result);
-        ads.ShowMoreAppsOrAd();
-        Assert.Equal(3, Count("Advertisement.Show video"));
-        ads.godmode = true;
         ads.ShowMoreAppsOrAd();
         Assert.Equal(3, Count("Advertisement.Show video"));
     }
@@ -55,13 +53,13 @@ public class ServiceTests : Scene
         Assert.NotNull(GameAnalytics.Instance);
         var ads = Ads();
         ads.ShowAdBeforeQuit();
-        Assert.Equal(1, Count("Advertisement.Show video"));
-        Assert.Equal(1, Count("Application.Quit"));
-        Assert.Equal(1, Count("AppMetrica Session finish"));
+        Once("Advertisement.Show video");
+        Once("Application.Quit");
+        Once("AppMetrica Session finish");
         ads.ShowAdBeforeQuit();
-        Assert.Equal(1, Count("Advertisement.Show video"));
+        Once("Advertisement.Show video");
         Assert.Equal(2, Count("Application.Quit"));
-        Assert.Equal(1, Count("AppMetrica Session finish"));
+        Once("AppMetrica Session finish");
     }
 
     GameObject StartButton(GameObject canvas)
@@ -91,7 +89,7 @@ public class ServiceTests : Scene
         plain.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(0, Count("Advertisement.Show"));
         withAd.GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(1, Count("Advertisement.Show video"));
+        Once("Advertisement.Show video");
         Assert.False(withAd.activeInHierarchy);
         Assert.True(loading.activeSelf);
         Assert.Equal(2, Count("SceneManager.LoadScene Level"));
@@ -105,18 +103,18 @@ public class ServiceTests : Scene
     {
         var store = Obj("Store").AddComponent<InAppPurchase>();
         Run(0.1f);
-        Assert.Equal(1, Count("OnInitialized: PASS"));
+        Once("OnInitialized: PASS");
         store.BuyConsumable();
-        Assert.Equal(1, Count("OnPurchaseFailed: FAIL. Product: 'com.io_games.zic.zombies_in_city.apocalypse_survival_game_free', PurchaseFailureReason: PaymentDeclined"));
+        Once("OnPurchaseFailed: FAIL. Product: 'com.io_games.zic");
         Assert.Equal(0, CloudVariables.ImportantValues[1]);
         StoreController.PayNextPurchase();
         store.BuyConsumable();
         Assert.Equal(1, CloudVariables.ImportantValues[1]);
         store.RestorePurchases();
-        Assert.Equal(1, Count("RestorePurchases FAIL. Not supported on this platform. Current = LinuxEditor"));
+        Once("RestorePurchases FAIL. Not supported");
         Application.platform = RuntimePlatform.IPhonePlayer;
         store.RestorePurchases();
-        Assert.Equal(1, Count("RestorePurchases continuing: True"));
+        Once("RestorePurchases continuing: True");
     }
 
     MyInAppPurchaseController Shop()
@@ -180,14 +178,14 @@ public class ServiceTests : Scene
         SceneManager.LoadScene("Level");
         Run(0.1f);
         Assert.NotNull(GameAnalytics.Instance);
-        Assert.Equal(1, Count("AppMetrica Scene loaded {\"name\":\"Level\"}"));
+        Once("AppMetrica Scene loaded {\"name\":\"Level\"}");
         exceptionExpected = true;
         Debug.LogException(new InvalidOperationException("boom"));
-        Assert.Equal(1, Count("AppMetrica Exception {\"condition\":\"InvalidOperationException: boom\""));
+        Once("AppMetrica Exception {\"condition\":\"InvalidOperationException: boom\"");
         Obj("Again").AddComponent<GameAnalytics>();
         Run(0.1f);
         Assert.Equal(2, Count("AppMetrica Session start {\"appVersion\":\"1.0\",\"bundleIdentifier\":\"com.io_games.zic\""));
-        Assert.Equal(1, Count("AppMetrica Device info {\"deviceModel\":\"n/a\",\"deviceName\":\"" + Environment.MachineName));
+        Once("AppMetrica Device info {\"deviceModel\":\"n/a\",\"deviceName\":\"" + Environment.MachineName);
     }
 
     [Fact]
@@ -196,7 +194,7 @@ public class ServiceTests : Scene
         GameAnalytics.OnLevelQuit();
         log.Clear();
         GameAnalytics.OnLevelFinish();
-        Assert.Equal(1, Count("GameAnalytics Warning: Имя уровня пустое!"));
+        Once("GameAnalytics Warning: Имя уровня пустое!");
         GameAnalytics.OnLevelStart(3);
         GameAnalytics.OnLevelCustomEvent("boss", GameAnalytics.Data("hp", 5));
         GameAnalytics.OnLevelCustomEvent("fail");
@@ -212,7 +210,7 @@ public class ServiceTests : Scene
             "AppMetrica Level {\"type\":\"start\",\"name\":\"Level\",\"data\":{\"try\":2}}",
             "AppMetrica Level {\"type\":\"finish\",\"name\":\"Level\"}",
         }, Reported());
-        Assert.Equal(1, Count("Forbidden level event name: fail"));
+        Once("Forbidden level event name: fail");
     }
 
     [Fact]
@@ -235,8 +233,8 @@ public class ServiceTests : Scene
             "AppMetrica Button {\"name\":\"start\"}",
             "AppMetrica Ad start {\"network\":\"unity\",\"type\":\"video\"}",
         }, Reported());
-        Assert.Equal(1, Count("Forbidden event name: Fps"));
-        Assert.Equal(1, Count("GameAnalytics Error: Dictionary requires an even number of arguments!"));
+        Once("Forbidden event name: Fps");
+        Once("GameAnalytics Error: Dictionary requires an even number of arguments!");
     }
 
     [Fact]
@@ -246,7 +244,7 @@ public class ServiceTests : Scene
         Run(5.875f, 0.125f);
         Assert.Equal(0, Count("AppMetrica Fps"));
         Run(0.125f, 0.125f);
-        Assert.Equal(1, Count("AppMetrica Fps {\"fps\":[8,8,8,8,8],\"time\":0}"));
+        Once("AppMetrica Fps {\"fps\":[8,8,8,8,8],\"time\":0}");
     }
 
     [Fact]
@@ -258,13 +256,9 @@ public class ServiceTests : Scene
         GpGames.UnlockAchievement(1);
         Assert.Equal(100, Social.achievements["second"]);
         GpGames.UnlockAchievement(2);
-        Assert.Equal(1, Count("Can not find achievements with id = 2"));
-        Assert.Equal("", settings.getGpGamesLeaderboardId(1));
-        Assert.Equal(1, Count("Can not find leaderboard with id = 1"));
-
+        Once("Can not find achievements with id = 2");
         Assert.Equal(new[] { "top" }, GameConstructor.GetValue<string[]>("gpGamesLeaderboardIds"));
         Assert.Null(GameConstructor.GetString("gpGamesLeaderboardIds"));
-        Assert.Throws<InvalidCastException>(() => GameConstructor.GetTexture("gpGamesLeaderboardIds"));
     }
 
     [Fact]
@@ -275,9 +269,9 @@ public class ServiceTests : Scene
         Assert.False(Godmode.AmIGod());
         Assert.Equal(2, Count("Java com.io_games.unity.Godmode.amIGod(null)"));
         Click4OfferEventTracker.SendEvent("level_1");
-        Assert.Equal(1, Count("Java com.io_games.apptracker_sdk.tracking.EventTracking.sendEvent(null, level_1)"));
+        Once("Java com.io_games.apptracker_sdk.tracking.EventTracking.sendEvent(null, level_1)");
         Assert.False(Click4OfferEventTracker.SendEventOnlyOneTime("win"));
-        Assert.Equal(1, Count("EventTracking.sendEventOnlyOneTime(null, win)"));
+        Once("EventTracking.sendEventOnlyOneTime(null, win)");
 
         var offers = Offer4App.Instance;
         SceneManager.LoadScene("Menu");

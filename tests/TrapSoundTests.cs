@@ -70,7 +70,7 @@ public class TrapSoundTests : Scene
         Assert.Equal(-0.5f, arrows.localPosition.z, 2);
         Assert.True(blade.localPosition.x < 5);
         Run(0.6f);
-        Assert.Equal(1, Count("plays dart"));
+        Once("plays dart");
         Assert.True(arrows.localPosition.z > -0.5f);
     }
 
@@ -115,8 +115,8 @@ public class TrapSoundTests : Scene
         voice.MakeSound(Clips("hit")[0], false);
         voice.MakeSound(Clips("hit")[0], false);
         voice.MakeSound(Clips("death")[0], true);
-        Assert.Equal(1, Count("plays hit"));
-        Assert.Equal(1, Count("plays death"));
+        Once("plays hit");
+        Once("plays death");
         Run(1.1f);
         voice.MakeSound(Clips("hit")[0], false);
         Assert.Equal(2, Count("plays hit"));

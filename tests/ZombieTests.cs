@@ -15,7 +15,9 @@ public class ZombieTests : Scene
         var spawn = Obj("Spawn").AddComponent<GunshopZombieSpawn>();
         spawn.maxZombies = 1;
         spawn.startWait = 1000;
-        var zombie = Spawn<ZombieOptimized>(Zombie(), 8);
+        var prefab = Zombie();
+        prefab.GetComponent<ZombieOptimized>().grunt = prefab.GetComponent<ZombieOptimized>().exploding = true;
+        var zombie = Spawn<ZombieOptimized>(prefab, 8);
         zombie.motherSpawn = spawn;
         Run(0.5f);
         Assert.Equal(S.Chase, zombie.fsm.State);
@@ -31,8 +33,10 @@ public class ZombieTests : Scene
         Assert.Equal(S.Die, zombie.fsm.State);
         Assert.Equal(50, PlayerPrefs.GetInt("zombies"));
         Assert.Equal(1, PlayerPrefs.GetInt("tommyGun"));
-        Assert.Equal(1, Count("Social.ReportProgress a5 "));
-        Assert.Equal(1, Count("Zombie(Clone) animates "));
+        Assert.Equal(1, PlayerPrefs.GetInt("fatZombies"));
+        Assert.Equal(1, PlayerPrefs.GetInt("explodingZombies"));
+        Once("Social.ReportProgress a5 ");
+        Once("Zombie(Clone) animates ");
         Assert.Equal(0, spawn.activeZombies);
         Assert.Equal(0, zombie.gameObject.layer);
         Assert.True(zombie.GetComponent<NavMeshAgent>() == null);
@@ -121,7 +125,7 @@ public class ZombieTests : Scene
         Assert.Equal(ZombieExplodingOptimized.States.Die, zombie.fsm.State);
         Assert.Equal(1, PlayerPrefs.GetInt("zombies"));
         Assert.Equal(10, PlayerPrefs.GetInt("explodingZombies"));
-        Assert.Equal(1, Count("Social.ReportProgress a12 "));
+        Once("Social.ReportProgress a12 ");
     }
 
     [Fact]
