@@ -75,10 +75,13 @@ static class Program
         spawn.startWait = 1; spawn.spawnWait = 2; spawn.waveWait = 5;
         spawn.church = true;
 
+        int seen = 0;
         for (int frame = 1; frame <= 40 * 30; frame++)
         {
             Engine.Frame(1f / 30);
             var zombies = UnityEngine.Object.FindObjectsOfType<ZombieOptimized>();
+            if (zombies.Length > seen) Console.WriteLine($"{Time.time,6:F2}  -- a zombie comes out of the spawn, health {zombies.Last().GetComponent<vp_DamageHandler>().CurrentHealth:F1}");
+            seen = Math.Max(seen, zombies.Length);
             if (frame % 15 != 0) continue;
             foreach (ZombieOptimized z in zombies)
                 if (z.fsm.State == ZombieOptimized.States.Attack) z.SendMessage("MeleeAttack");

@@ -105,7 +105,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }

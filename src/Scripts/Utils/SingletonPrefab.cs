@@ -22,9 +22,8 @@ namespace CyneVik
                 {
                     var attribute = (Utils.PrefabAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(Utils.PrefabAttribute));
                     GameObject prefab = attribute != null ? Resources.Load<GameObject>(attribute.Name) : null;
-                    GameObject go = prefab != null ? Instantiate(prefab) : new GameObject(typeof(T).Name);
-                    _instance = go.GetComponent<T>() ?? go.AddComponent<T>();
-                    DontDestroyOnLoad(go);
+                    _instance = prefab != null ? Instantiate(prefab).GetComponent<T>() : new GameObject(typeof(T).Name).AddComponent<T>();
+                    DontDestroyOnLoad(_instance.gameObject);
                 }
                 return _instance;
             }
