@@ -8,10 +8,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { Consumable }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IPurchasingModule { }
     public interface IStoreExtension { }
@@ -59,7 +59,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.ids.FirstOrDefault() ?? id, type = type } });
+            products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.ids.FirstOrDefault() ?? id } });
             return this;
         }
     }
@@ -68,7 +68,6 @@ namespace UnityEngine.Purchasing
     {
         public string id;
         public string storeSpecificId;
-        public ProductType type;
     }
 
     public class Product

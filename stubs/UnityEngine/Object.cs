@@ -167,7 +167,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 

@@ -160,8 +160,8 @@ namespace UnityEngine
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxEditor }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public struct Touch
     {
