@@ -182,9 +182,9 @@ public class ServiceTests : Scene
         exceptionExpected = true;
         Debug.LogException(new InvalidOperationException("boom"));
         Once("AppMetrica Exception {\"condition\":\"InvalidOperationException: boom\"");
-        Obj("Again").AddComponent<GameAnalytics>();
+        Assert.True(Obj("Again").AddComponent<GameAnalytics>() == null);
         Run(0.1f);
-        Assert.Equal(2, Count("AppMetrica Session start {\"appVersion\":\"1.0\",\"bundleIdentifier\":\"com.io_games.zic\""));
+        Once("AppMetrica Session start {\"appVersion\":\"1.0\",\"bundleIdentifier\":\"com.io_games.zic\"");
         Once("AppMetrica Device info {\"deviceModel\":\"n/a\",\"deviceName\":\"" + Environment.MachineName);
     }
 

@@ -17,6 +17,7 @@ public class ZombieTests : Scene
         spawn.startWait = 1000;
         var prefab = Zombie();
         prefab.GetComponent<ZombieOptimized>().grunt = prefab.GetComponent<ZombieOptimized>().exploding = true;
+        Obj("Aim", prefab).layer = 10;
         var zombie = Spawn<ZombieOptimized>(prefab, 8);
         zombie.motherSpawn = spawn;
         Run(0.5f);
@@ -39,6 +40,7 @@ public class ZombieTests : Scene
         Once("Zombie(Clone) animates ");
         Assert.Equal(0, spawn.activeZombies);
         Assert.Equal(0, zombie.gameObject.layer);
+        Assert.Equal(0, zombie.transform.GetChild(2).gameObject.layer);
         Assert.True(zombie.GetComponent<NavMeshAgent>() == null);
         Run(10);
         Assert.False(zombie.gameObject.activeSelf);

@@ -101,6 +101,7 @@ namespace UnityEngine.Purchasing
 
         // For tests only: the next purchase is paid.
         public static void PayNextPurchase() { payNext = true; }
+        internal static void Reset() { payNext = false; }
 
         public void InitiatePurchase(Product product)
         {

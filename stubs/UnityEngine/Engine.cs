@@ -34,6 +34,7 @@ namespace UnityEngine
             SceneManager.sceneLoaded = null;
             Social.achievements.Clear();
             Advertisements.Advertisement.Reset();
+            Purchasing.StoreController.Reset();
         }
 
         // Start for new behaviours, Update, coroutines, then the destroys and the scene load asked for.

@@ -126,12 +126,12 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Unity's built-in layers, then the project's own layer AimGoal (its settings are not in the repository).
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "AimGoal" };
         public int value;
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-        // Only Unity's built-in layers are named here; the project's own layer names are not in the repository.
-        public static int NameToLayer(string layerName) { return Array.IndexOf(builtIn, layerName); }
+        public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
     }
 
     public static class Mathf

@@ -23,9 +23,21 @@ namespace CyneVik
                     var attribute = (Utils.PrefabAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(Utils.PrefabAttribute));
                     GameObject prefab = attribute != null ? Resources.Load<GameObject>(attribute.Name) : null;
                     _instance = prefab != null ? Instantiate(prefab).GetComponent<T>() : new GameObject(typeof(T).Name).AddComponent<T>();
-                    DontDestroyOnLoad(_instance.gameObject);
                 }
                 return _instance;
+            }
+        }
+
+        void Awake()
+        {
+            if (_instance != null && _instance != this)
+            {
+                DestroyImmediate(gameObject);
+            }
+            else
+            {
+                _instance = this as T;
+                DontDestroyOnLoad(gameObject);
             }
         }
     }
