@@ -29,7 +29,7 @@ public class CompanionTests : Scene
     {
         var player = Player();
         var zombie = Zombie(1);
-        var waves = Spawner(zombie, 30, 4, false).GetComponent<GunshopZombieSpawn>();
+        var waves = Spawner(zombie, 30, 3, false).GetComponent<GunshopZombieSpawn>();
         var church = Spawner(zombie, -30, 2, true).GetComponent<GunshopZombieSpawn>();
         Run(1.9f);
         Assert.Empty(Object.FindObjectsOfType<ZombieOptimized>());
@@ -46,7 +46,7 @@ public class CompanionTests : Scene
         Run(3);
         Assert.Equal(4, Object.FindObjectsOfType<ZombieOptimized>().Length);
         Run(1);
-        Assert.Equal(6, Object.FindObjectsOfType<ZombieOptimized>().Length);
+        Assert.Equal(5, Object.FindObjectsOfType<ZombieOptimized>().Length);
         Assert.Equal(0, waves.maxZombies);
     }
 
@@ -104,6 +104,11 @@ public class CompanionTests : Scene
         Assert.True(gunner.GetComponent<Animator>().GetBool("reload"));
         gunner.SendMessage("FinishReload");
         Assert.False(gunner.GetComponent<Animator>().GetBool("reload"));
+        Hull(gunner);
+        zombie.GetComponent<vp_DamageHandler>().CurrentHealth = 0;
+        Run(2);
+        gunner.SendMessage("ShootEnemy");
+        Once("Hull takes");
 
         gunner.GetComponent<vp_DamageHandler>().Damage(1);
         Run(0.1f);
@@ -175,5 +180,10 @@ public class CompanionTests : Scene
         Assert.Equal(MyDog.States.Attack, spawned.fsm.State);
         spawned.Attack();
         Assert.Equal(7, zombie.GetComponent<vp_DamageHandler>().CurrentHealth);
+        Hull(spawned);
+        zombie.GetComponent<vp_DamageHandler>().CurrentHealth = 0;
+        Run(2);
+        spawned.Attack();
+        Once("Hull takes");
     }
 }

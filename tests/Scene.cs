@@ -89,6 +89,15 @@ public abstract class Scene : IDisposable
         player.GetComponent<vp_Shooter>().TryFire();
     }
 
+    // An enemy beside a companion, with its collider on a child.
+    protected static void Hull(Component companion)
+    {
+        var hull = Obj("Hull");
+        hull.AddComponent<vp_DamageHandler>();
+        Obj("Hit", hull).AddComponent<BoxCollider>().gameObject.layer = ZombieLayer;
+        hull.transform.position = companion.transform.position + new Vector3(1, 0, 0);
+    }
+
     // A zombie's body: collider, agent, animator, sound, health 10, claws, eyes (child 0), skin (child 1).
     protected GameObject Body(string name, float viewDistance = 20)
     {

@@ -245,6 +245,8 @@ public class ServiceTests : Scene
         Assert.Equal(0, Count("AppMetrica Fps"));
         Run(0.125f, 0.125f);
         Once("AppMetrica Fps {\"fps\":[8,8,8,8,8],\"time\":0}");
+        Engine.Frame(5);
+        Once("\"time\":5}");
     }
 
     [Fact]

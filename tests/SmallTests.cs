@@ -67,6 +67,10 @@ public class SmallTests : Scene
         Input.keys.Add(KeyCode.W);
         Run(1);
         Assert.Equal(new Vector3(0, 5, 0).ToString(), cam.transform.position.ToString());
+        var rover = Obj("Rover").AddComponent<move>().transform;
+        Input.keys.Add(KeyCode.LeftArrow);
+        Run(1);
+        Assert.True(rover.forward.x < 0);
     }
 
     [Fact]

@@ -95,6 +95,7 @@ public class TrapSoundTests : Scene
         var kids = Obj("Kids").AddComponent<AudioSource>();
         var trigger = Obj("Creepy").AddComponent<creepyTrigger>();
         trigger.creepyKids = kids;
+        Run(0.1f);
         trigger.SendMessage("OnTriggerEnter");
         Assert.True(kids.isPlaying);
         Run(1);

@@ -173,6 +173,7 @@ public class ZombieTests : Scene
         Assert.False(zombie.GetComponent<Animator>().enabled);
         Assert.False(zombie.GetComponentInChildren<Rigidbody>().isKinematic);
         Assert.False(zombie.GetComponent<BoxCollider>().enabled);
+        for (int i = 0; i < 120; i++, Run(0.05f)) Assert.Equal(ZombieAdvanced.States.Decay, zombie.fsm.State);
     }
 
     [Fact]

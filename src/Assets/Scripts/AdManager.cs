@@ -109,7 +109,10 @@ public class AdManager : MonoBehaviour
         rewardedVideoFinishedCallback = _rewardedVideoFinishedCallback;
         rewardedVideoFailedCallback = _rewardedVideoFailedCallback;
         rewardedVideoSkippedCallback = _rewardedVideoSkippedCallback;
-        ShowVideoSkippableOrFull();
+        if (!godmode && HasUnityVideo())
+            ShowVideoSkippableOrFull();
+        else
+            rewardedVideoFailedCallback.Invoke();
     }
 
     public void ShowVideoSkippableOrFull()

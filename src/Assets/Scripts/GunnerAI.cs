@@ -180,7 +180,7 @@ public class GunnerAI : MonoBehaviour
             enemy = search.target;
             if (enemy != null)
             {
-                hpCheckScript = enemy.GetComponent<vp_DamageHandler>();
+                hpCheckScript = enemy.GetComponentInParent<vp_DamageHandler>();
                 distanceToEnemy = (transform.position - enemy.transform.position).sqrMagnitude;
                 if (distanceToEnemy <= distanceAttack * distanceAttack) fsm.ChangeState(States.Shoot);
                 else fsm.ChangeState(States.Seek);

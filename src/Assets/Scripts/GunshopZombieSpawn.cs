@@ -31,7 +31,7 @@ public class GunshopZombieSpawn : MonoBehaviour
         player = GameObject.FindGameObjectWithTag("Player"); //ищем первого попавшегося игрока по тегу в игровых обьектах и приписываем к значению плеера
         while (maxZombies > 0) //Пока число зомби к спавну больше 0
         {
-            for (int i = 0; i < hazardCount; i++) //в одной волне спавним зомби, пока не выполнится hazardCount
+            for (int i = 0; i < hazardCount && maxZombies > 0; i++) //в одной волне спавним зомби, пока не выполнится hazardCount
             {
                 GameObject zombie = Instantiate(zombieDefault, transform.position, transform.rotation) as GameObject; //спавним обьект зомби по координатам спавна
                 if (church) //если зомби бегут сразу к игроку

@@ -219,7 +219,7 @@ public class ZombieAdvanced : MonoBehaviour
 
 	void Update()
 	{
-		if (dmgHandler.CurrentHealth <= 0) {
+		if (dmgHandler.CurrentHealth <= 0 && fsm.State < States.Die) {
 			fsm.ChangeState (States.Die);
 		}
 		if (target != null)

@@ -232,12 +232,12 @@ using AxlPlay;
 
 		void Attack_Update()
 		{
-			Vector3 t = target.transform.position;
-			t.y = transform.position.y;
-			transform.LookAt(t);
-
 			if (target != null)
 			{
+				Vector3 t = target.transform.position;
+				t.y = transform.position.y;
+				transform.LookAt(t);
+
 				if( distanceToPlayer > attackDistance)
 				{
 					anim.SetBool("canAttack", false);
@@ -252,7 +252,7 @@ using AxlPlay;
 		// Update is called once per frame
 		void Update()
 		{
-			if (dmgHandler.CurrentHealth <= 0)
+			if (dmgHandler.CurrentHealth <= 0 && fsm.State < States.Die)
 			{
 				fsm.ChangeState(States.Die);
 			}

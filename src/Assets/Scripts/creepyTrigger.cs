@@ -4,6 +4,12 @@ public class creepyTrigger : MonoBehaviour {
 
 	public AudioSource creepyKids;
 	bool isExit = false;
+	float volume;
+	
+	void Start ()
+	{
+		volume = creepyKids.volume;
+	}
 	
 	void Update ()
 	{
@@ -16,7 +22,8 @@ public class creepyTrigger : MonoBehaviour {
 	
 	void OnTriggerEnter ()
 	{
-		
+		isExit = false;
+		creepyKids.volume = volume;
 		creepyKids.Play();
 	}
 	

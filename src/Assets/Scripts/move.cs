@@ -43,7 +43,7 @@ public class move : MonoBehaviour {
 		if (Input.GetKey(KeyCode.LeftArrow)) 
 
 		{
-			transform.Rotate(transform.TransformDirection(new Vector3(0, 0,-50 * Time.deltaTime)));
+			transform.Rotate(transform.TransformDirection(new Vector3(0, -50 * Time.deltaTime, 0)));
 		}
 		if (Input.GetKey(KeyCode.RightArrow)) 
 		{

@@ -264,7 +264,7 @@ namespace CyneVik.Utils
                     poolIndex = neededPoolIndex;
                     fpsPool = new int[poolSize];
                 }
-                int inPoolIndex = currentSecondTotal - poolIndex * poolSize;
+                int inPoolIndex = currentSecond - 1 - poolIndex * poolSize;
                 fpsPool[inPoolIndex] = (Time.frameCount - prevFrameCount);
                 prevFrameCount = Time.frameCount;
                 currentSecondTotal = currentSecond;

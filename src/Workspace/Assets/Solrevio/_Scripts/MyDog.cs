@@ -157,7 +157,7 @@ public class MyDog : MonoBehaviour
 			enemy = search.target;
 			if (enemy != null) //Если есть
 			{
-				hpCheckScript = enemy.GetComponent<vp_DamageHandler>();
+				hpCheckScript = enemy.GetComponentInParent<vp_DamageHandler>();
 				distanceToEnemy = (transform.position - enemy.transform.position).sqrMagnitude;
 				if (distanceToEnemy <= distanceAttack * distanceAttack) //Атака, если близко
 				{
