@@ -124,7 +124,7 @@ public class ZombieAdvanced : MonoBehaviour
 	void Crawl_Update()
 	{
 		agent.SetDestination (target.transform.position);
-		crawlDistance-=1;
+		crawlDistance -= agent.velocity.magnitude * Time.deltaTime;
 
 		if (crawlDistance <= 0 || distanceToPlayer <= attackDistance + 2) {
 			fsm.ChangeState (States.GetUp);

@@ -228,7 +228,7 @@ using CyneVik.Utils;
 			
 			agent.SetDestination(target.transform.position);
 
-			crawlDistance--;
+			crawlDistance -= agent.velocity.magnitude * Time.deltaTime;
 			
 			if (crawlDistance <= 0 || distanceToPlayer <= attackDistance * attackDistance + crawlAlertOffset)
 			{

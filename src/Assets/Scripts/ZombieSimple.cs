@@ -149,7 +149,7 @@ using AxlPlay;
 			
 			agent.SetDestination(target.transform.position);
 
-			crawlDistance -= 1;
+			crawlDistance -= agent.velocity.magnitude * Time.deltaTime;
 			
 			if (crawlDistance <= 0 || distanceToPlayer <= attackDistance + 2)
 			{
